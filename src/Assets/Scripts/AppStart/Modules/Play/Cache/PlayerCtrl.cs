@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum PlayerState { Move, Fall, Fly, Sleep }

@@ -1,0 +1,7 @@
+public class Game
+{
+    public Game()
+    {
+
+    }
+}
