@@ -184,7 +184,7 @@ public class PlayerCtrl : BaseMonoBehaviour
     {
         switch (state)
         {
-            case PlayerState.Idle:
+            case PlayerState.Move:
                 {
                     mPos = mGame.stage.InverseTransformPoint(mTrans.position);
                     mDst = mPos - mLastPos;
@@ -225,7 +225,7 @@ public class PlayerCtrl : BaseMonoBehaviour
     {
         switch (state)
         {
-            case PlayerState.Idle:
+            case PlayerState.Move:
                 {
                     if (Time.time - mLastTime > 0.2f)
                     {
@@ -275,7 +275,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 
                                         if (mCache == null)
                                         {
-                                            mCache = ResCenter.InstantiateRes("Game/Effect/" + mEffect).transform;
+                                            mCache = Tools.InstantiateRes("Game/Effect/" + mEffect).transform;
                                             mCache.SetParent(mGame.stage);
                                             mCache.SetPos(mHit.point).SetLocalEulerAngles(new Vector3(-90, 0, 0));
                                         }
@@ -289,7 +289,7 @@ public class PlayerCtrl : BaseMonoBehaviour
                                             else
                                             {
                                                 Tools.DestroyGO(mCache.gameObject, 0);
-                                                mCache = ResCenter.InstantiateRes("Game/Effect/" + mEffect).transform;
+                                                mCache = Tools.InstantiateRes("Game/Effect/" + mEffect).transform;
                                                 mCache.SetParent(mGame.stage);
                                                 mCache.SetPos(mHit.point).SetLocalEulerAngles(new Vector3(-90, 0, 0));
                                             }
@@ -333,7 +333,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (state != PlayerState.Idle)
+        if (state != PlayerState.Move)
             return;
 
         if (other.IsTagOf("Interval"))
@@ -434,7 +434,7 @@ public class PlayerCtrl : BaseMonoBehaviour
 
         if (mCurrent != null)
             Tools.DestroyGO(mCurrent, 0);
-        mCurrent = ResCenter.InstantiateRes("Game/Character/" + Data.FruitList[i].name);
+        mCurrent = Tools.InstantiateRes("Game/Character/" + Data.FruitList[i].name);
         mCurrent.transform.SetParentAndReset(mTrans);
         brush.Color = Data.FruitList[i].paintColor;
 

@@ -64,7 +64,7 @@ public class UIFootMark : BaseMonoBehaviour {
                 if (count < mJuices.Count) {
                     mJuices[count].Init(sortJuices[i]);
                 } else {
-                    GameObject go = NGUITools.AddChild(roller, ResCenter.LoadPrefab("UI/Juice"));
+                    GameObject go = NGUITools.AddChild(roller, Tools.LoadPrefab("UI/Juice"));
                     go.transform.SetLocalPos(new Vector2(count%3 * 144 - 144, 160 - count/3 * 165));
                     UIJuice juice = go.GetComponent<UIJuice>();
                     mJuices.Add(juice);
@@ -77,7 +77,7 @@ public class UIFootMark : BaseMonoBehaviour {
             if (count < mJuices.Count) {
                 mJuices[count].Init();
             } else {
-                GameObject go = NGUITools.AddChild(roller, ResCenter.LoadPrefab("UI/Juice"));
+                GameObject go = NGUITools.AddChild(roller, Tools.LoadPrefab("UI/Juice"));
                 go.transform.SetLocalPos(new Vector2(count%3 * 144 - 144, 160 - count/3 * 165));
                 UIJuice juice = go.GetComponent<UIJuice>();
                 mJuices.Add(juice);

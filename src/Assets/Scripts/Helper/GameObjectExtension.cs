@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public static class GameObjectExtension
+{
+    public static void Active(this GameObject go, bool active)
+    {
+        if (go != null && go.activeSelf != active)
+            go.SetActive(active);
+    }
+
+    public static void Active(this Component com, bool active)
+    {
+        if (com != null)
+            com.gameObject.Active(active);
+    }
+
+    public static void ActiveAll(this IList<GameObject> gos, bool active)
+    {
+        for (int i = 0; i < gos.Count; i++)
+            gos[i].Active(active);
+    }
+
+    public static void ActiveAll<T>(this IList<T> coms, bool active) where T : Component
+    {
+        for (int i = 0; i < coms.Count; i++)
+            coms[i].Active(active);
+    }
+
+    public static GameObject AddChild(this GameObject parent, string resPath)
+    {
+        return NGUITools.AddChild(parent, Tools.LoadPrefab(resPath));
+    }
+}

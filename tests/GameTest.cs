@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test plays a fresh game, built by the start's own scene code, from fresh prefs
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "program-tests-prefs.txt");
+        File.Delete(PlayerPrefs.path);
+        PlayerPrefs.path = PlayerPrefs.path;
+    }
+
+    protected void Start(float seconds = 2)
+    {
+        GameScene.Build();
+        GameScene.Wait(seconds);
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(PlayerLoop.exceptions);
+        PlayerLoop.Reset();
+    }
+
+    protected static GameManager Game { get { return SceneSingleton<GameManager>.Instance; } }
+    protected static PrefsManager Prefs { get { return SceneSingleton<PrefsManager>.Instance; } }
+    protected static UIManager UI { get { return SceneSingleton<UIManager>.Instance; } }
+    protected static string Shown { get { return GameScene.Show(); } }
+}
