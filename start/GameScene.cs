@@ -48,7 +48,7 @@ public static class GameScene
         cam.AddComponent<Camera>();
         CameraFollow follow = cam.AddComponent<CameraFollow>();
         cam.AddComponent<FlipCamera>();
-        cam.AddComponent<MyBlur>();
+        cam.AddComponent<MyBlur>().enabled = false;
 
         game.player = ctrl;
         game.trail = playerTrail;
@@ -217,8 +217,8 @@ public static class GameScene
         Button(panel, "BtnCredits", settings.ShowCredits);
         settings.credits = Child(go, "Credits", false);
         UICredits credits = settings.credits.AddComponent<UICredits>();
-        credits.left = Widget<UILabel>(settings.credits, "Left").transform;
-        credits.right = Widget<UILabel>(settings.credits, "Right").transform;
+        credits.left = Widget<UISprite>(settings.credits, "Left").transform;
+        credits.right = Widget<UISprite>(settings.credits, "Right").transform;
         credits.btnBack = Button(settings.credits, "BtnCreditsBack", settings.HideCredits).transform;
         Button(go, "BtnBack", settings.Back);
         return settings;
@@ -416,7 +416,7 @@ public static class GameScene
     static GameObject Child(GameObject parent, string name, bool active = true)
     {
         GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
+        go.transform.SetParent(parent.transform, false);
         if (!active)
             go.SetActive(false);
         return go;
@@ -509,7 +509,7 @@ public static class GameScene
         int marks = 0;
         foreach (InkCanvas canvas in UnityEngine.Object.FindObjectsOfType<InkCanvas>())
             marks += canvas.marks.Count;
-        sb.AppendLine("paint marks: " + marks);
+        sb.AppendLine("paint marks: " + marks + (game.cam.GetComponent<MyBlur>().enabled ? "; the play behind is blurred" : ""));
         List<string> sounds = new List<string>();
         foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
         {
@@ -517,6 +517,13 @@ public static class GameScene
                 sounds.Add(source.clip.name + (source.loop ? " (loop)" : ""));
         }
         sb.AppendLine("playing: " + (sounds.Count == 0 ? "nothing" : string.Join(", ", sounds)));
+        List<string> effects = new List<string>();
+        foreach (ParticleSystem ps in UnityEngine.Object.FindObjectsOfType<ParticleSystem>())
+        {
+            if (ps.isPlaying)
+                effects.Add(ps.name);
+        }
+        sb.AppendLine("effects: " + (effects.Count == 0 ? "none" : string.Join(", ", effects)));
         return sb.ToString();
     }
 
@@ -541,12 +548,16 @@ public static class GameScene
             string line = Describe(child);
             if (line != null)
                 sb.AppendLine(indent + child.name + ": " + line);
+            else if (child.name == "Roller")
+                sb.AppendLine(indent + string.Format("Roller: scrolled {0:0}", child.localPosition.y));
             ShowWidgets(sb, child, line != null ? indent + "  " : indent);
         }
     }
 
     static string Describe(Transform t)
     {
+        if (t.GetComponent<UIFruit>() != null || t.GetComponent<UIJuice>() != null)
+            return "";
         UILabel label = t.GetComponent<UILabel>();
         if (label != null)
             return "\"" + label.text + "\"" + ColorOf(label.color);

@@ -491,7 +491,7 @@ public class GameManager : SceneSingleton<GameManager> {
 	}
 
 	public void EnableBlur(bool flag) {
-		
+		cam.GetComponent<MyBlur>().enabled = flag;
 	}
 	#endregion
 

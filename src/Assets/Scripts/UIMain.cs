@@ -227,6 +227,7 @@ public class UIMain : BaseMonoBehaviour {
     }
 
     public void AddJuice(object obj) {
+        PlayEffectJuice();
     }
 
     public void PlayEffectJuice() {

@@ -571,6 +571,10 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     /// </summary>
     public void UnlockAll()
     {
+        fruitUnlock = new bool[15];
+        for (int i = 0; i < fruitUnlock.Length; i++)
+            fruitUnlock[i] = true;
+        Tools.SetBoolArr("FruitUnlock", fruitUnlock);
     }
 
     /// <summary>

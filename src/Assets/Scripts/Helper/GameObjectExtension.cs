@@ -27,8 +27,14 @@ public static class GameObjectExtension
             coms[i].Active(active);
     }
 
+    /// <summary>
+    /// A child made from the resource, named as the resource so that it is found by that name
+    /// </summary>
     public static GameObject AddChild(this GameObject parent, string resPath)
     {
-        return NGUITools.AddChild(parent, Tools.LoadPrefab(resPath));
+        GameObject prefab = Tools.LoadPrefab(resPath);
+        GameObject go = NGUITools.AddChild(parent, prefab);
+        go.name = prefab.name;
+        return go;
     }
 }

@@ -86,6 +86,7 @@ public class BaseUIDialog : BaseMonoBehaviour
             mGO.Active(true);
             BeforeShow();
             ExecuteAction(onShow);
+            mCanClose = true;//as after Start: a shown dialog can hide or close again
         }
     }
     /// <summary>

@@ -142,6 +142,11 @@ public class UISkin : BaseMonoBehaviour
 
     void ShowBanner(string msg, string num = "")
     {
+        banner.Active(true);
+        bannerMsg.SetText(msg);
+        bannerNum.SetText(num);
+        bannerLock.SetLocalPos(new Vector3(mPosX, bannerLock.localPosition.y, 0));
+        mIsBannerShowed = true;
     }
 
     public void HideBanner()
