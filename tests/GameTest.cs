@@ -12,7 +12,7 @@ public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
-        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "program-tests-prefs.txt");
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "program-tests-prefs-" + Environment.ProcessId + ".txt");
         File.Delete(PlayerPrefs.path);
         PlayerPrefs.path = PlayerPrefs.path;
     }

@@ -28,7 +28,7 @@ public static class BeanUtils
         if (type == typeof(float))
             return Tools.ParseFloat(value);
         if (type == typeof(bool))
-            return Tools.ParseBool(value);
+            return value == bool.TrueString || Tools.ParseBool(value);
         if (type == typeof(Color))
             return Tools.NewColor(Convert.ToInt32(value.Substring(0, 2), 16),
                 Convert.ToInt32(value.Substring(2, 2), 16), Convert.ToInt32(value.Substring(4, 2), 16));
