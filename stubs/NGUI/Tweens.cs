@@ -36,12 +36,6 @@ public abstract class UITweener : MonoBehaviour
     private float mWait;
     private bool mStarted;
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     public void ResetToBeginning()
     {
         mStarted = false;

@@ -21,8 +21,6 @@ public class UIWidget : UIRect
     public bool fillGeometry = true;
 
     private Color mColor = Color.white;
-    private int mWidth = 100;
-    private int mHeight = 100;
 
     public Color color
     {
@@ -36,22 +34,8 @@ public class UIWidget : UIRect
         set { Color c = mColor; c.a = value; color = c; }
     }
 
-    public int width
-    {
-        get { return mWidth; }
-        set { SetDimensions(value, mHeight); }
-    }
-
-    public int height
-    {
-        get { return mHeight; }
-        set { SetDimensions(mWidth, value); }
-    }
-
     public void SetDimensions(int w, int h)
     {
-        mWidth = w;
-        mHeight = h;
         mChanged = true;
     }
 

@@ -26,11 +26,7 @@ namespace UnityEngine
         // A release player.
         public static bool isDebugBuild { get { return false; } }
 
-        public static void Log(object message) { Console.WriteLine("[log] " + message); }
-
         public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
-
-        public static void LogError(object message) { Console.WriteLine("[error] " + message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

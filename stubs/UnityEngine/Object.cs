@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     public enum HideFlags
     {
-        None = 0,
         DontSave = 52,
     }
 
@@ -112,8 +111,6 @@ namespace UnityEngine
         internal bool mActiveSelf = true;
         internal readonly Func<GameObject> mRecipe;
         readonly Transform mTransform;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -424,16 +421,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() where T : Component { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
-
-        // Self and all descendants, active objects only.
-        public T[] GetComponentsInChildren<T>() where T : Component
-        {
-            List<T> list = new List<T>();
-            m_GameObject.CollectInChildren(list, true);
-            return list.ToArray();
-        }
 
         public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
         public Rigidbody rigidbody { get { return m_GameObject.rigidbody; } }

@@ -234,9 +234,7 @@ namespace UnityEngine
     {
         public ContactPoint[] contacts { get; internal set; }
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get { return collider.rigidbody; } }
         public Transform transform { get { return collider.transform; } }
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public struct RaycastHit

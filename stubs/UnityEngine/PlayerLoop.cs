@@ -307,7 +307,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1,
     }
 

@@ -147,8 +147,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, mLocalScale.x), Div(v.y, mLocalScale.y), Div(v.z, mLocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
         public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
         public void Rotate(Vector3 eulerAngles, Space relativeTo)
