@@ -12,9 +12,9 @@ public abstract class GameTest : IDisposable
 {
     protected GameTest()
     {
-        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "program-tests-prefs-" + Environment.ProcessId + ".txt");
-        File.Delete(PlayerPrefs.path);
-        PlayerPrefs.path = PlayerPrefs.path;
+        string path = Path.Combine(Path.GetTempPath(), "program-tests-prefs-" + Environment.ProcessId + ".txt");
+        File.Delete(path);
+        PlayerPrefs.path = path;
     }
 
     protected void Start(float seconds = 2)
