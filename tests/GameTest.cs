@@ -23,6 +23,25 @@ public abstract class GameTest : IDisposable
         GameScene.Wait(seconds);
     }
 
+    /// <summary>
+    /// What the play printed, such as the stand-in Android activity's lines
+    /// </summary>
+    protected static string Printed(Action play)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            play();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     public void Dispose()
     {
         Assert.Empty(PlayerLoop.exceptions);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -241,20 +240,9 @@ public class RuleTests : GameTest
     [Fact]
     public void ALevelsFirstPlayIsReportedOnce()
     {
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        try
-        {
-            Start();
-            Start();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Equal(2, Count(output.ToString(), "[android] flurryLogEventMap(Level, level_start_1, 1)"));
-        Assert.Equal(1, Count(output.ToString(), "[android] flurryLogEventMap(Level, level_firstPlay_1, 1)"));
+        string output = Printed(() => { Start(); Start(); });
+        Assert.Equal(2, Count(output, "[android] flurryLogEventMap(Level, level_start_1, 1)"));
+        Assert.Equal(1, Count(output, "[android] flurryLogEventMap(Level, level_firstPlay_1, 1)"));
     }
 
     #endregion
