@@ -149,22 +149,12 @@ namespace UnityEngine
 
         public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
-        public void Rotate(Vector3 eulerAngles, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulerAngles);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = mLocalRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
+        public void Rotate(Vector3 eulerAngles, Space relativeTo) { Rotate(Quaternion.Euler(eulerAngles), relativeTo); }
 
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        public void Rotate(Vector3 axis, float angle, Space relativeTo) { Rotate(Quaternion.AngleAxis(angle, axis), relativeTo); }
+
+        void Rotate(Quaternion q, Space relativeTo)
         {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self)
             {
                 localRotation = mLocalRotation * q;
