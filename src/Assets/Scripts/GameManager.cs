@@ -251,6 +251,9 @@ public class GameManager : SceneSingleton<GameManager> {
 
 	void Rotate (Vector2 delta) {
 		mL = delta.magnitude;
+		if (mL == 0) {
+			return;
+		}
 		mD = 1 / mL;
 		stage.RotateAround (player.transform.position,
 		                    -stage.forward * delta.x * mD + Vector3.right * delta.y * mD, mL);
@@ -299,7 +302,8 @@ public class GameManager : SceneSingleton<GameManager> {
 		bool isFlip = mPrefs.curLevelSet.type == 1;
 		if (mStage.isDemo || mStage.isSpecial) {
 			isFlip = false;
-		} else if(mIsFlip != isFlip) {
+		}
+		if(mIsFlip != isFlip) {
 			cam.Flip(isFlip);
 		}
 		mIsFlip = isFlip;

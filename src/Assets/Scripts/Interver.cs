@@ -28,6 +28,7 @@ public class Interver : MonoBehaviour {
 			if (Time.time - mLastTriggerTime < 0.6f){
 				return;
 			}
+			mLastTriggerTime = Time.time;
 			mActive = true;
 			GlobalSingleton<AudioManager>.Instance.PlaySound ("cannon_suck",0.8f);
 			MsgCenter.SendMsg("ChangeStep",SceneSingleton<GameManager>.Instance.curStep + 1);
@@ -48,6 +49,7 @@ public class Interver : MonoBehaviour {
 	}
 
 	void Revert(object obj = null){
+		CancelInvoke("PlayParticle");
 		mActive = false;
 		particle.Active (false);
 		mAnim.Play ("Idle");

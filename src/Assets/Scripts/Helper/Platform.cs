@@ -106,6 +106,7 @@ public class Platform : MonoBehaviour
 
 	void Init()
 	{
+        InitDailyBonus();
         if (Debug.isDebugBuild)
         {
             currentActivity = null;
@@ -410,6 +411,7 @@ public class Platform : MonoBehaviour
 
         // Encode texture into PNG
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         // Save image
         string imagePath = Application.persistentDataPath + "/" + DateTime.Now.ToFileTime().ToString() + ".png";
