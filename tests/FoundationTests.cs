@@ -1,3 +1,4 @@
+using System.Reflection;
 using Examples;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,27 @@ public class FoundationTests : GameTest
         Example.Back();
         Assert.Equal("", ui.Panels);
         Assert.False(setting.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TwoPanelsOrDialogsOfOneNameCanBothHide()
+    {
+        ui.OpenUISetting();
+        ui.OpenUISetting();
+        PlayerLoop.Step();
+        Example.Back();
+        Example.Back();
+        Assert.Empty(PlayerLoop.exceptions);
+        Assert.Equal("", ui.Panels);
+        ui.OpenUISetting();
+        Assert.Equal("Setting", ui.Panels);
+        ExamplePanel pause = OpenPauseWithOptions();
+        MethodInfo open = typeof(BaseUIPanel).GetMethod("OpenDialog", BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(string), typeof(bool) });
+        BaseUIDialog second = (BaseUIDialog)open.Invoke(pause, new object[] { "Options", false });
+        PlayerLoop.Step();
+        pause.transform.FindChild("Options").GetComponent<BaseUIDialog>().Hide();
+        second.Hide();
+        Assert.Equal("", pause.Dialogs);
     }
 
     [Fact]

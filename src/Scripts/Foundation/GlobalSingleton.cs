@@ -12,12 +12,11 @@ public class GlobalSingleton<T> : BaseMonoBehaviour where T : GlobalSingleton<T>
         get
         {
             if (mInstance == null)
-                mInstance = FindObjectOfType<T>();
-            if (mInstance == null)
             {
-                GameObject go = new GameObject(typeof(T).Name);
-                DontDestroyOnLoad(go);
-                mInstance = go.AddComponent<T>();
+                mInstance = FindObjectOfType<T>();
+                if (mInstance == null)
+                    mInstance = new GameObject(typeof(T).Name).AddComponent<T>();
+                DontDestroyOnLoad(mInstance.gameObject);
             }
             return mInstance;
         }

@@ -114,7 +114,7 @@ public static class Tools
         string[] values = new string[fLength];
         for (int i = 0; i < fLength; i++)
         {
-            values[i] = fields[i].GetValue(obj).ToString();
+            values[i] = Convert.ToString(fields[i].GetValue(obj));
         }
         PlayerPrefs.SetString(key,string.Join(",",values));
     }
@@ -185,7 +185,7 @@ public static class Tools
     #region Misc
     public static void Active(GameObject go, bool active)
     {
-        if (go != null && go.activeInHierarchy != active)
+        if (go != null && go.activeSelf != active)
             go.SetActive(active);
     }
 

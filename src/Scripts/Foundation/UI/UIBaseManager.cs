@@ -132,7 +132,14 @@ public abstract class BaseUIManager<T> : GlobalSingleton<T> where T : BaseUIMana
         uiPanel.onDestroy = null;
         mUIPanels.Remove((BaseUIPanel)uiPanel);
         LogoutBackEvent(uiPanel.Back);
-        mCache.Add(uiPanel.name, (BaseUIPanel)uiPanel);
+        if (mCache.ContainsKey(uiPanel.name))
+        {
+            Tools.DestroyGO(uiPanel.gameObject);//one hidden panel of a name is kept
+        }
+        else
+        {
+            mCache.Add(uiPanel.name, (BaseUIPanel)uiPanel);
+        }
     }
     #endregion
     #region Back Event

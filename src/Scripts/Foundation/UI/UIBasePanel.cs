@@ -90,7 +90,14 @@ public class BaseUIPanel : BaseUIDialog
         dialog.onDestroy = null;
         mUIDialogs.Remove(dialog);
         LogoutBackEvent(dialog.Back);
-        mCache.Add(dialog.name, dialog);
+        if (mCache.ContainsKey(dialog.name))
+        {
+            Tools.DestroyGO(dialog.gameObject);//one hidden dialog of a name is kept
+        }
+        else
+        {
+            mCache.Add(dialog.name, dialog);
+        }
     }
 
     public void RegistBackEvent(Action goBack)
