@@ -277,6 +277,24 @@ public class PieceTests : GameTest
     }
 
     [Fact]
+    public void StarsFlyToTheirTargetEachTimeTheyPlay()
+    {
+        Start();
+        GameObject go = Piece("Stars", new Vector3(2, 0, -3));
+        ParticleSystem ps = go.AddComponent<ParticleSystem>();
+        EffectStars stars = go.AddComponent<EffectStars>(); // 2 s
+        ParticleSystem.Particle[] particles = new ParticleSystem.Particle[ps.maxParticles];
+        for (int play = 0; play < 2; play++)
+        {
+            stars.Play(go.transform.position + new Vector3(0, 4, 0));
+            GameScene.Wait(1);
+            Assert.True(ps.GetParticles(particles) > 0);
+            Assert.Equal(go.transform.position.y + 2, particles[0].position.y, 1); // half the way
+            GameScene.Wait(1.5f);
+        }
+    }
+
+    [Fact]
     public void EffectsHideThemselvesOnALittlePhone()
     {
         try

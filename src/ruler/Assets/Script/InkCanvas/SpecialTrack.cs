@@ -33,6 +33,7 @@ public class SpecialTrack : MonoBehaviour {
         if (mFlag && mPlayer.canPaint && collision.transform == mColTrans) {
             if ((mColTrans.position - mLastPaintPos).sqrMagnitude > 0.01f) {
                 mLastPaintPos = mColTrans.position;
+                mFlag = false;
                 mContacts = collision.contacts;
                 mBrush.RotateAngle = Random.Range(0,360);
                 mCanvas.Paint(mBrush, mContacts[0].point);

@@ -17,6 +17,14 @@ public class EffectStars : MonoBehaviour {
 
     void LateUpdate () {
         if (mPS.isPlaying) {
+            if (mTime == 0) {
+                mL = mPS.GetParticles(mParr);
+                mI = 0;
+                while (mI < mL) {
+                    mPoses[mI] = mParr[mI].position;
+                    mI++;
+                }
+            }
             mTime += Time.deltaTime;
             mT = mTime / lifeTime;
             if (mT > 1) {
@@ -47,6 +55,7 @@ public class EffectStars : MonoBehaviour {
         Init();
         if (mPS.isStopped) {
             mDesPos = desPos;
+            mTime = 0;
             mPS.Play(true);
         }
     }
