@@ -18,9 +18,9 @@ public class Enemy : BaseMonoBehaviour {
 		mCanvas = GetComponent<InkCanvas> ();
 		mStartPos = mTrans.localPosition;
 
-		var temp = GetComponent<CharacterShadowTest_ObviRia> ();
-		if (temp != null) {
-			temp.SetLightTrans (SceneSingleton<GameManager>.Instance.GetBallLightTrans());
+		var shadow = GetComponent<CharacterShadowTest_ObviRia> ();
+		if (shadow != null) {
+			shadow.SetLightTrans (SceneSingleton<GameManager>.Instance.GetBallLightTrans());
 		}
 
 		MsgCenter.AddListener ("RestartLevel", Revert);

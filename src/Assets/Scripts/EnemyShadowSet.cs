@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class EnemyShadowSet : MonoBehaviour {
 	void Start () {
-		var temp = GetComponent<CharacterShadowTest_ObviRia> ();
-		if (temp != null) {
-			temp.SetLightTrans (SceneSingleton<GameManager>.Instance.GetBallLightTrans());
+		var shadow = GetComponent<CharacterShadowTest_ObviRia> ();
+		if (shadow != null) {
+			shadow.SetLightTrans (SceneSingleton<GameManager>.Instance.GetBallLightTrans());
 		}
 	}
 }

@@ -12,32 +12,32 @@ public class Juicer : BaseMonoBehaviour {
 			return;
 		if (other.IsTagOf("Player")) {
 			effectA.Active(false);
-			string temp = "effect_baoZha_bai";
+			string effect = "effect_baoZha_bai";
 			switch(SceneSingleton<PrefsManager>.Instance.fruit){
 			case 3:
 			case 4:
 			case 5:
 			case 11:
 			case 13:
-				temp = "effect_baoZha_hong";
+				effect = "effect_baoZha_hong";
 				break;
 			case 1:
 			case 10:
 			case 12:
-				temp = "effect_baoZha_huang";
+				effect = "effect_baoZha_huang";
 				break;
 			case 0:
 			case 6:
-				temp = "effect_baoZha_lv";
+				effect = "effect_baoZha_lv";
 				break;
 			case 7:
-				temp = "effect_baoZha_zi";
+				effect = "effect_baoZha_zi";
 				break;
 			case 8:
-				temp = "effect_baoZha_lan";
+				effect = "effect_baoZha_lan";
 				break;
 			}
-			NGUITools.AddChild(mGO,Tools.LoadPrefab("Game/Effect/" + temp)).transform.SetLocalEulerAngles(new Vector3(-90,0,0));;
+			NGUITools.AddChild(mGO,Tools.LoadPrefab("Game/Effect/" + effect)).transform.SetLocalEulerAngles(new Vector3(-90,0,0));;
 			mAnim.Play("Down");
 			GlobalSingleton<AudioManager>.Instance.PlaySound("squash");
 			MsgCenter.SendMsg("ChangeStep",SceneSingleton<PrefsManager>.Instance.curLevelSet.levelCount);

@@ -17,10 +17,10 @@ public class LevelCtrl : MonoBehaviour {
 		start = transform.FindInChlidren ("Start");
 		start.SetParent (transform);
 		
-		Transform temp; 
+		Transform child; 
 		int i = 0;
-		while ((temp = transform.FindInChlidren ("TK_jianZhu_zhongDian")) != null) {
-			ends.Add (temp.gameObject);
+		while ((child = transform.FindInChlidren ("TK_jianZhu_zhongDian")) != null) {
+			ends.Add (child.gameObject);
 			ends [i].transform.SetParent (null);
 			i++;
 		}
@@ -32,8 +32,8 @@ public class LevelCtrl : MonoBehaviour {
 		}
 		
 		i = 0;
-		while ((temp = transform.FindInChlidren ("TK_jianZhu_guoDu_zhu")) != null) {
-			pillars.Add (temp.gameObject);
+		while ((child = transform.FindInChlidren ("TK_jianZhu_guoDu_zhu")) != null) {
+			pillars.Add (child.gameObject);
 			pillars [i].transform.SetParent (null);
 			i++;
 		}
@@ -47,8 +47,8 @@ public class LevelCtrl : MonoBehaviour {
 		}
 		
 		i = 0;
-		while ((temp = transform.FindInChlidren ("TK_jianZhu_guoDu")) != null) {
-			intervals.Add (temp.gameObject);
+		while ((child = transform.FindInChlidren ("TK_jianZhu_guoDu")) != null) {
+			intervals.Add (child.gameObject);
 			intervals [i].transform.SetParent (null);
 			i++;
 		}
@@ -63,8 +63,8 @@ public class LevelCtrl : MonoBehaviour {
 		}
 
 		i = 0;
-		while ((temp = transform.FindInChlidren ("TK_daoJu_jiangLi")) != null) {
-			awards.Add (temp.gameObject);
+		while ((child = transform.FindInChlidren ("TK_daoJu_jiangLi")) != null) {
+			awards.Add (child.gameObject);
 			awards [i].transform.SetParent (null);
 			i++;
 		}

@@ -12,7 +12,7 @@ public class UILose : MonoBehaviour {
 
     private PlayerCtrl mPlayer;
     private bool mCanClose;
-    private int mC;
+    private int mCount;
     private UITweener mCT;
     private Tweener mT1;
 
@@ -104,8 +104,8 @@ public class UILose : MonoBehaviour {
     }
 
     void CountDown() {
-        count.SetText(--mC);
-        if (mC <= 0) {
+        count.SetText(--mCount);
+        if (mCount <= 0) {
             CancelInvoke("CountDown");
             btnAD.Active(false);
             count.Active(false);

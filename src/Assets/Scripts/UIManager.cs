@@ -54,8 +54,8 @@ public class UIManager : SceneSingleton<UIManager> {
     public void LevelClear() {
         uiMain.HideTrapHint();
         if (!SceneSingleton<PrefsManager>.Instance.hasRated) {
-            int l = SceneSingleton<PrefsManager>.Instance.currentLevel;
-            if (l == 6 || l == 15 || l == 30 || l == 50 || l == 100) {
+            int level = SceneSingleton<PrefsManager>.Instance.currentLevel;
+            if (level == 6 || level == 15 || level == 30 || level == 50 || level == 100) {
                 ShowUIRate();
                 return;
             }

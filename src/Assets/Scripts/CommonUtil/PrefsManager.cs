@@ -13,7 +13,7 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     /// <summary>
     /// Second per day
     /// </summary>
-    private const long XDAY = 24 * 3600;
+    private const long SECONDS_PER_DAY = 24 * 3600;
 
     /// <summary>
     /// Selected fruit's id
@@ -168,7 +168,7 @@ public class PrefsManager : SceneSingleton<PrefsManager>
 
     void Start()
     {
-        var s = Tools.GetNowSecond() / XDAY;
+        var s = Tools.GetNowSecond() / SECONDS_PER_DAY;
         sevenDayUnlock = -1;
 
         if (lastLogin != 0 && (int)s == lastLogin + 1)
@@ -391,19 +391,17 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     /// <summary>
     /// This is the comparer for sort.
     /// </summary>
-    private class Com : IComparer
+    private class SortJuiceComparer : IComparer
     {
         public int Compare(object x, object y)
         {
             int a;
 
-            var xx = (SortJuice)x;
-            a = xx.juice.CompareTo(((SortJuice)y).juice);
+            a = ((SortJuice)x).juice.CompareTo(((SortJuice)y).juice);
 
             if (a == 0)
             {
-                var xxx = (SortJuice)x;
-                a = xxx.id.CompareTo(((SortJuice)y).id);
+                a = ((SortJuice)x).id.CompareTo(((SortJuice)y).id);
             }
             else
                 a = -a;
@@ -436,7 +434,7 @@ public class PrefsManager : SceneSingleton<PrefsManager>
             sortJuice[i].juice = juices[i];
         }
 
-        System.Array.Sort(sortJuice, new Com());
+        System.Array.Sort(sortJuice, new SortJuiceComparer());
         return sortJuice;
     }
 

@@ -73,7 +73,7 @@ public class Platform : MonoBehaviour
 		}
 	}
 
-	private const long XDAY = 1 * 86400L;
+	private const long SECONDS_PER_DAY = 1 * 86400L;
 
 	void Awake()
 	{
@@ -306,7 +306,7 @@ public class Platform : MonoBehaviour
         {
             destTime = time;
         }
-        long dayPassd = time / XDAY - destTime / XDAY;
+        long dayPassd = time / SECONDS_PER_DAY - destTime / SECONDS_PER_DAY;
         if (bonusCount == -1)
         {
             return 0;
@@ -327,7 +327,7 @@ public class Platform : MonoBehaviour
         if (!long.TryParse(bonusTime, out destTime)) {
             destTime = time;
         }
-        long dayPassd = time / XDAY - destTime / XDAY;
+        long dayPassd = time / SECONDS_PER_DAY - destTime / SECONDS_PER_DAY;
         if (bonusCount == -1) {
             bonusCount = 0;
             bonusTime = time.ToString();

@@ -26,9 +26,9 @@ public class UIFootMark : BaseMonoBehaviour {
         total.SetText(SceneSingleton<PrefsManager>.Instance.totalJuice + " ml");
         totalFill.SetColor(SceneSingleton<PrefsManager>.Instance.GetCurMixedColor());
         if (SceneSingleton<PrefsManager>.Instance.currentJuice < Data.JuiceList.Count) {
-            int i = Data.JuiceList[SceneSingleton<PrefsManager>.Instance.currentJuice].amount;
-            nextMile.SetText("Next milestone:  " + i + "ml");
-            progress.value = SceneSingleton<PrefsManager>.Instance.totalJuice / (float)i;
+            int nextAmount = Data.JuiceList[SceneSingleton<PrefsManager>.Instance.currentJuice].amount;
+            nextMile.SetText("Next milestone:  " + nextAmount + "ml");
+            progress.value = SceneSingleton<PrefsManager>.Instance.totalJuice / (float)nextAmount;
             int fruitIdx = SceneSingleton<PrefsManager>.Instance.currentJuice;
             if (fruitIdx > 4) {
                 fruitIdx += 4;
