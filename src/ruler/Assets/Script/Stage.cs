@@ -129,11 +129,11 @@ public class Stage : BaseMonoBehaviour {
             if (mCurStep > 0) {
                 mLevels[mCurStep - 1].transform.SetPos(mTempPos * mCurStep);
             }
-            Test3();
+            ShowThirdStepHint();
         }
     }
 
-    void Test0() {
+    void ShowFirstStepHint() {
         if (mCurLevelSet.id == 35 || mCurLevelSet.id == 41) {
             SceneSingleton<UIManager>.Instance.uiMain.ShowCartHint();
         } else if (mCurLevelSet.id == 15 || mCurLevelSet.id == 20) {
@@ -141,7 +141,7 @@ public class Stage : BaseMonoBehaviour {
         }
     }
 
-    void Test3() {
+    void ShowThirdStepHint() {
         if (mCurStep == 2) {
             if (mCurLevelSet.id == 17) {
                 SceneSingleton<UIManager>.Instance.uiMain.ShowGlassHintForce();
@@ -164,12 +164,12 @@ public class Stage : BaseMonoBehaviour {
             mLevels[0].transform.SetLocalPos(Vector3.zero).SetLocalEulerAngles(mDefaultAngle);
             mCurLevelCtrl = mLevels[0].GetComponent<LevelCtrl>();
             mCurLevelCtrl.Init(mCurLevelSet.levelCount == 1);
-            Test0();
+            ShowFirstStepHint();
         }
     }
 
     public void JudgeHint() {
-        Test3();
+        ShowThirdStepHint();
         if (mCurStep == 0) {
             if (mCurLevelSet.id == 35 || mCurLevelSet.id == 41) {
                 SceneSingleton<UIManager>.Instance.uiMain.ShowCartHintForce();
@@ -220,7 +220,7 @@ public class Stage : BaseMonoBehaviour {
                 }
             }
         }
-        Test0();
+        ShowFirstStepHint();
     }
 
     void UpdateShadow() {
