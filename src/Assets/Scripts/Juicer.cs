@@ -37,7 +37,7 @@ public class Juicer : BaseMonoBehaviour {
 				effect = "effect_baoZha_lan";
 				break;
 			}
-			NGUITools.AddChild(mGO,Tools.LoadPrefab("Game/Effect/" + effect)).transform.SetLocalEulerAngles(new Vector3(-90,0,0));;
+			NGUITools.AddChild(mGO,Tools.LoadPrefab("Game/Effect/" + effect)).transform.SetLocalEulerAngles(new Vector3(-90,0,0));
 			mAnim.Play("Down");
 			GlobalSingleton<AudioManager>.Instance.PlaySound("squash");
 			MsgCenter.SendMsg("ChangeStep",SceneSingleton<PrefsManager>.Instance.curLevelSet.levelCount);

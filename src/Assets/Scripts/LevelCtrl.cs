@@ -57,7 +57,7 @@ public class LevelCtrl : MonoBehaviour {
 			intervals [i].transform.SetParent (transform);
 			intervals [i].transform.SetLocalEulerAngles(new Vector3(0,135,0) )
 				.SetPos(ends [i].transform.FindChild("End").position + Vector3.up * 0.09f)
-					.ResetScale ();;
+					.ResetScale ();
 			intervals [i].SetActive (false);
 			i++;
 		}

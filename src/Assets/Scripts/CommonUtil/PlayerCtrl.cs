@@ -21,7 +21,7 @@ public class PlayerCtrl : BaseMonoBehaviour
     {
         get
         {
-            return canPaint ? (mCurJuice).RoundToInt() : mRemainJuice;
+            return canPaint ? mCurJuice.RoundToInt() : mRemainJuice;
         }
     }
 

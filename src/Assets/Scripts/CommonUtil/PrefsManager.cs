@@ -135,10 +135,10 @@ public class PrefsManager : SceneSingleton<PrefsManager>
     {
         get
         {
-            if ((int)currentLevel >= Data.LevelSetList.Count)
-                return Data.LevelSetList[(int)(currentLevel - Data.LevelSetList.Count) % (Data.LevelSetList.Count - 110) + 110];
+            if (currentLevel >= Data.LevelSetList.Count)
+                return Data.LevelSetList[(currentLevel - Data.LevelSetList.Count) % (Data.LevelSetList.Count - 110) + 110];
 
-            return Data.LevelSetList[(int)currentLevel];
+            return Data.LevelSetList[currentLevel];
         }
     }
 

@@ -19,7 +19,7 @@ public class RealTimeFPS : MonoBehaviour
 
         if (Time.unscaledTime > mTime)
         {
-            mLabel.SetText("FPS: " + ((float)mCount / (Time.unscaledTime - mLastTime)).RoundToInt());
+            mLabel.SetText("FPS: " + (mCount / (Time.unscaledTime - mLastTime)).RoundToInt());
             mCount = 0;
             mTime += 0.3f;
             mLastTime = Time.unscaledTime;

@@ -7,7 +7,7 @@ public class UIGuide : MonoBehaviour {
     public UITweener hand;
     public UITweener point;
 
-    DG.Tweening.Tweener mTweener1,mTweener2;
+    Tweener mTweener1,mTweener2;
 
     void OnEnable() {
         bar.enabled = true;

@@ -31,7 +31,7 @@ public class UIWin : MonoBehaviour
         UnlockBack();
         fill.SetColor(mPrefs.curFruit.uiColor);
         fill.fillAmount = mPlayer.fillJuice;
-        juice.SetColor(mPlayer.canPaint == true ? Color.white : Color.red);
+        juice.SetColor(mPlayer.canPaint ? Color.white : Color.red);
         DOTween.To(() => fill.fillAmount, x => fill.fillAmount = x, 0f, mJuiceTime).SetEase(Ease.Linear);
         int remain = mPlayer.remainJuice;
         DOTween.To(() => remain, x => remain = x, 0, mJuiceTime).SetEase(Ease.Linear).OnUpdate(() => juice.SetText(remain + "ml"));
