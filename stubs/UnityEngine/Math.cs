@@ -340,6 +340,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Infinity = float.PositiveInfinity;
+        public const float PI = (float)Math.PI;
 
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Max(float a, float b) { return a > b ? a : b; }

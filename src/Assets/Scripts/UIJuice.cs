@@ -12,14 +12,14 @@ public class UIJuice : MonoBehaviour {
         fill.SetColor(Data.FruitList[id].uiColor);
         int j = SceneSingleton<PrefsManager>.Instance.juices[id];
         juice.SetText(j + " ml");
-        fill.fillAmount = j / 7000f;
+        fill.fillAmount = j / PrefsManager.MAX_JUICE;
     }
 
     public void Init(PrefsManager.SortJuice sj) {
         icon.SetSprite(Data.FruitList[sj.id].uiName);
         fill.SetColor(Data.FruitList[sj.id].uiColor);
         juice.SetText(sj.juice + " ml");
-        fill.fillAmount = sj.juice / 7000f;
+        fill.fillAmount = sj.juice / PrefsManager.MAX_JUICE;
     }
 
     public void Init() {
@@ -33,6 +33,6 @@ public class UIJuice : MonoBehaviour {
         int t = n - SceneSingleton<GameManager>.Instance.player.remainJuice;
         juice.SetText(t + " ml");
         DOTween.To(() => t, x => t = x, n, 0.4f).SetEase(Ease.Linear).SetDelay(delay).OnUpdate(() => juice.SetText(t+" ml"));
-        DOTween.To(() => fill.fillAmount, x => fill.fillAmount = x, fill.fillAmount + SceneSingleton<GameManager>.Instance.player.remainJuice / 7000f, 0.4f).SetEase(Ease.Linear).SetDelay(delay);
+        DOTween.To(() => fill.fillAmount, x => fill.fillAmount = x, fill.fillAmount + SceneSingleton<GameManager>.Instance.player.remainJuice / PrefsManager.MAX_JUICE, 0.4f).SetEase(Ease.Linear).SetDelay(delay);
     }
 }

@@ -33,7 +33,7 @@ public static class Tools
     }
     public static long GetNowSecond()
     {
-        return System.DateTime.Now.Ticks / 10000000;
+        return System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
     }
     public static Color NewColor(int r, int g, int b, int a = 255)
     {

@@ -93,7 +93,7 @@ public class MoveStage : BaseMonoBehaviour
         mTime = 0;
 
         if (isLoop)
-            mFactor = 6.2831855f / period;
+            mFactor = 2 * Mathf.PI / period;
         else
             mFactor = 1f / period;
 
