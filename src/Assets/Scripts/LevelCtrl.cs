@@ -14,12 +14,12 @@ public class LevelCtrl : MonoBehaviour {
 		intervals = new List<GameObject>();
 		awards = new List<GameObject>();
 		
-		start = transform.FindInChlidren ("Start");
+		start = transform.FindInChildren ("Start");
 		start.SetParent (transform);
 		
 		Transform child; 
 		int i = 0;
-		while ((child = transform.FindInChlidren ("TK_jianZhu_zhongDian")) != null) {
+		while ((child = transform.FindInChildren ("TK_jianZhu_zhongDian")) != null) {
 			ends.Add (child.gameObject);
 			ends [i].transform.SetParent (null);
 			i++;
@@ -32,7 +32,7 @@ public class LevelCtrl : MonoBehaviour {
 		}
 		
 		i = 0;
-		while ((child = transform.FindInChlidren ("TK_jianZhu_guoDu_zhu")) != null) {
+		while ((child = transform.FindInChildren ("TK_jianZhu_guoDu_zhu")) != null) {
 			pillars.Add (child.gameObject);
 			pillars [i].transform.SetParent (null);
 			i++;
@@ -47,7 +47,7 @@ public class LevelCtrl : MonoBehaviour {
 		}
 		
 		i = 0;
-		while ((child = transform.FindInChlidren ("TK_jianZhu_guoDu")) != null) {
+		while ((child = transform.FindInChildren ("TK_jianZhu_guoDu")) != null) {
 			intervals.Add (child.gameObject);
 			intervals [i].transform.SetParent (null);
 			i++;
@@ -63,7 +63,7 @@ public class LevelCtrl : MonoBehaviour {
 		}
 
 		i = 0;
-		while ((child = transform.FindInChlidren ("TK_daoJu_jiangLi")) != null) {
+		while ((child = transform.FindInChildren ("TK_daoJu_jiangLi")) != null) {
 			awards.Add (child.gameObject);
 			awards [i].transform.SetParent (null);
 			i++;

@@ -123,7 +123,7 @@ public static class Tools
     #region List
     public static void SetList<T>(string key, IList<T> list)
     {
-        PlayerPrefs.SetString(key, list.Jion(","));
+        PlayerPrefs.SetString(key, list.Join(","));
     }
 
     public static int[] GetIntArr(string key)
@@ -143,7 +143,7 @@ public static class Tools
 
     public static void SetArr<T>(string key, IList<T> arr)
     {
-        PlayerPrefs.SetString(key, arr.Jion(","));
+        PlayerPrefs.SetString(key, arr.Join(","));
     }
 
     public static List<int> GetIntList(string key)

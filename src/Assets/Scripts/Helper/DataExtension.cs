@@ -58,7 +58,7 @@ public static class DataExtension
         return value.ToString("D2");
     }
 
-    public static string Jion<T>(this IList<T> list, string separator)
+    public static string Join<T>(this IList<T> list, string separator)
     {
         return string.Join(separator, list);
     }

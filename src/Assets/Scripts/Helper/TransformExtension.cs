@@ -74,14 +74,14 @@ public static class TransformExtension
     /// <summary>
     /// The first descendant with the name, searched depth first
     /// </summary>
-    public static Transform FindInChlidren(this Transform t, string name)
+    public static Transform FindInChildren(this Transform t, string name)
     {
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
             if (child.name == name)
                 return child;
-            child = child.FindInChlidren(name);
+            child = child.FindInChildren(name);
             if (child != null)
                 return child;
         }
